@@ -4,7 +4,7 @@ using System.IO.Ports;
 
 namespace IDD_DISTRIB
 {
-    class Balance
+    public class Balance
     {
             
 
