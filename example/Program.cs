@@ -32,8 +32,31 @@ static class Program
                 }
                 foreach (RecipeItem item in recipe) Console.WriteLine(item);
                 return 0;
+            case "weigh":
+                if (args.Length < 5) break;
+                Balance scale = new Balance(args[1]) { Baud = int.Parse(args[2]), Databit = 8, EndLine = "\r\n" };
+                scale.SetParity(args[3]);
+                scale.SetStopbit(args[4]);
+                if (!scale.Connect())
+                {
+                    Console.WriteLine("Cannot connect to " + args[1]);
+                    return 1;
+                }
+                Console.WriteLine("Tare: " + scale.Tare());
+                while (Console.ReadLine() != null) Console.WriteLine("Mesure: " + scale.Mesure());
+                scale.Disconnect();
+                return 0;
+            case "detect":
+                Balance found = new Balance();
+                if (!found.DetectConfig())
+                {
+                    Console.WriteLine("No scale answered");
+                    return 1;
+                }
+                Console.WriteLine("Found: " + found.COMPort + " " + found.Baud + " " + found.GetParity() + " " + found.GetStopbit());
+                return 0;
         }
-        Console.Error.WriteLine("usage: Example.exe help | sim | recipe ID:NAME:AMOUNT ...");
+        Console.Error.WriteLine("usage: Example.exe help | sim | recipe ID:NAME:AMOUNT ... | weigh PORT BAUD PARITY STOPBIT | detect");
         return 1;
     }
 }

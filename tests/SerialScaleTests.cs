@@ -1,0 +1,88 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Ports;
+using System.Threading;
+using IDD_DISTRIB;
+using Xunit;
+
+// Runs against stubs/scale.py, with stubs/ptyserial.so preloaded (see the README's test command).
+public class SerialScaleTests
+{
+    class Scale : IDisposable
+    {
+        public readonly string Port;
+        readonly Process process;
+
+        public Scale(string port, int baud)
+        {
+            Port = port;
+            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/scale.py");
+            process = Process.Start(new ProcessStartInfo("python3", script + " " + port + " " + baud) { UseShellExecute = false, RedirectStandardInput = true });
+            for (int i = 0; i < 100 && !File.Exists(port); i++) Thread.Sleep(50);
+        }
+
+        public void Put(double grams)
+        {
+            process.StandardInput.WriteLine(grams);
+            Thread.Sleep(300);
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.WaitForExit();
+            File.Delete(Port);
+        }
+    }
+
+    static Balance Open(string port)
+    {
+        Balance balance = new Balance(port) { Baud = 9600, Databit = 8, Stopbit = StopBits.One, EndLine = "\r\n" };
+        Assert.True(balance.Connect());
+        return balance;
+    }
+
+    [Fact]
+    public void WeighsOnASerialScale()
+    {
+        using (Scale scale = new Scale("/tmp/scale-test-weigh", 9600))
+        {
+            Balance balance = Open(scale.Port);
+            Assert.True(balance.Connected());
+            scale.Put(20);
+            Assert.Equal("20.0", balance.Tare());
+            scale.Put(35);
+            Assert.Equal("15.0", balance.Mesure());
+            Assert.True(balance.Disconnect());
+            Assert.False(balance.Connected());
+        }
+    }
+
+    [Fact]
+    public void DetectsThePortAndBaudRateTheScaleAnswersOn()
+    {
+        // The machine's own serial ports must be hidden (bound to /dev/null) before they are probed.
+        foreach (string port in Directory.GetFiles("/dev", "ttyS*"))
+            Assert.Contains(" " + port + " ", File.ReadAllText("/proc/self/mountinfo"));
+        using (new Scale("/dev/ttyUSB7", 9600))
+        {
+            Balance balance = new Balance();
+            Assert.True(balance.DetectConfig());
+            Assert.Equal("/dev/ttyUSB7", balance.COMPort);
+            Assert.Equal(9600, balance.Baud);
+        }
+    }
+
+    [Fact]
+    public void MissingPortOrSilentScaleGivesNoResult()
+    {
+        Assert.False(new Balance("/tmp/scale-test-missing") { Baud = 9600, Databit = 8, Stopbit = StopBits.One, EndLine = "\r\n" }.Connect());
+        using (Scale scale = new Scale("/tmp/scale-test-silent", 4800))
+        {
+            Balance balance = Open(scale.Port);
+            Assert.Equal("", balance.Mesure());
+            balance.Disconnect();
+        }
+    }
+}
