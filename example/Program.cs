@@ -42,7 +42,13 @@ static class Program
                     Console.WriteLine("Cannot connect to " + args[1]);
                     return 1;
                 }
-                Console.WriteLine("Tare: " + scale.Tare());
+                string tare = scale.Tare();
+                if (tare == "")
+                {
+                    Console.WriteLine("The scale gave no answer on " + args[1]);
+                    return 1;
+                }
+                Console.WriteLine("Tare: " + tare);
                 while (Console.ReadLine() != null) Console.WriteLine("Mesure: " + scale.Mesure());
                 scale.Disconnect();
                 return 0;

@@ -37,7 +37,7 @@ public class LibraryTests
     public void CodesSetTheirValueAndUnknownCodesLeaveIt()
     {
         Balance balance = new Balance();
-        foreach (string code in new[] { "O", "E", "1", "N" })
+        foreach (string code in new[] { "O", "E", "1", "0", "N" })
         {
             balance.SetParity(code);
             Assert.Equal(code, balance.GetParity());

@@ -82,6 +82,7 @@ public class SerialScaleTests
         {
             Balance balance = Open(scale.Port);
             Assert.Equal("", balance.Mesure());
+            Assert.Equal("", balance.Tare());
             balance.Disconnect();
         }
     }

@@ -91,8 +91,11 @@ namespace IDD_DISTRIB
                 return "0.0";
             }
             String t = Send("T");
-            // Loops until the reply starts with "T S"; an empty reply from a timed-out or failed
-            // read never matches, so with the scale silent this never returns.
+            // As in Mesure, an empty first reply (the scale silent) returns "" at once.
+            if (t == "")
+            {
+                return "";
+            }
             while (!t.StartsWith("T S"))
             {
                 t = Send("T");
@@ -198,6 +201,7 @@ namespace IDD_DISTRIB
             if (_Parity == "O") { Parity = Parity.Odd; }
             if (_Parity == "E") { Parity = Parity.Even; }
             if (_Parity == "1") { Parity = Parity.Mark ; }
+            if (_Parity == "0") { Parity = Parity.Space; }
         }
         public String GetStopbit() {
             if (Stopbit == StopBits.One) {
