@@ -9,7 +9,7 @@ import os, pty, select, signal, sys, termios, tty
 port, baud = sys.argv[1], int(sys.argv[2]) if len(sys.argv) > 2 else 9600
 master, slave = pty.openpty()
 tty.setraw(slave)
-if os.path.lexists(port):
+if os.path.islink(port):
     os.remove(port)
 os.symlink(os.ttyname(slave), port)
 signal.signal(signal.SIGTERM, lambda *_: sys.exit(0))

@@ -30,17 +30,15 @@ public class SerialScaleTests
 
         public void Dispose()
         {
-            process.Kill();
+            // SIGTERM, so that the stand-in removes its own link.
+            Process.Start("kill", process.Id.ToString()).WaitForExit();
             process.WaitForExit();
-            File.Delete(Port);
         }
     }
 
-    static Balance Open(string port)
+    static Balance At9600(string port)
     {
-        Balance balance = new Balance(port) { Baud = 9600, Databit = 8, Stopbit = StopBits.One, EndLine = "\r\n" };
-        Assert.True(balance.Connect());
-        return balance;
+        return new Balance(port) { Baud = 9600, Databit = 8, Stopbit = StopBits.One, EndLine = "\r\n" };
     }
 
     [Fact]
@@ -48,7 +46,8 @@ public class SerialScaleTests
     {
         using (Scale scale = new Scale("/tmp/scale-test-weigh", 9600))
         {
-            Balance balance = Open(scale.Port);
+            Balance balance = At9600(scale.Port);
+            Assert.True(balance.Connect());
             Assert.True(balance.Connected());
             scale.Put(20);
             Assert.Equal("20.0", balance.Tare());
@@ -77,10 +76,11 @@ public class SerialScaleTests
     [Fact]
     public void MissingPortOrSilentScaleGivesNoResult()
     {
-        Assert.False(new Balance("/tmp/scale-test-missing") { Baud = 9600, Databit = 8, Stopbit = StopBits.One, EndLine = "\r\n" }.Connect());
+        Assert.False(At9600("/tmp/scale-test-missing").Connect());
         using (Scale scale = new Scale("/tmp/scale-test-silent", 4800))
         {
-            Balance balance = Open(scale.Port);
+            Balance balance = At9600(scale.Port);
+            Assert.True(balance.Connect());
             Assert.Equal("", balance.Mesure());
             Assert.Equal("", balance.Tare());
             balance.Disconnect();
