@@ -62,8 +62,9 @@ public class SerialScaleTests
     public void DetectsThePortAndBaudRateTheScaleAnswersOn()
     {
         // The machine's own serial ports must be hidden (bound to /dev/null) before they are probed.
+        string mounts = File.ReadAllText("/proc/self/mountinfo");
         foreach (string port in Directory.GetFiles("/dev", "ttyS*"))
-            Assert.Contains(" " + port + " ", File.ReadAllText("/proc/self/mountinfo"));
+            Assert.Contains(" " + port + " ", mounts);
         using (new Scale("/dev/ttyUSB7", 9600))
         {
             Balance balance = new Balance();
