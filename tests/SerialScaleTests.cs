@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Ports;
 using System.Threading;
+using System.Threading.Tasks;
 using IDD_DISTRIB;
 using Xunit;
 
@@ -22,16 +23,21 @@ public class SerialScaleTests
             for (int i = 0; i < 100 && !File.Exists(port); i++) Thread.Sleep(50);
         }
 
-        public void Put(double grams)
+        public void Put(string grams)
         {
             process.StandardInput.WriteLine(grams);
             Thread.Sleep(300);
         }
 
+        public void Signal(string name)
+        {
+            Process.Start("kill", "-" + name + " " + process.Id).WaitForExit();
+        }
+
         public void Dispose()
         {
             // SIGTERM, so that the stand-in removes its own link.
-            Process.Start("kill", process.Id.ToString()).WaitForExit();
+            Signal("TERM");
             process.WaitForExit();
         }
     }
@@ -49,9 +55,9 @@ public class SerialScaleTests
             Balance balance = At9600(scale.Port);
             Assert.True(balance.Connect());
             Assert.True(balance.Connected());
-            scale.Put(20);
+            scale.Put("20");
             Assert.Equal("20.0", balance.Tare());
-            scale.Put(35);
+            scale.Put("35");
             Assert.Equal("15.0", balance.Mesure());
             Assert.True(balance.Disconnect());
             Assert.False(balance.Connected());
@@ -84,6 +90,24 @@ public class SerialScaleTests
             Assert.True(balance.Connect());
             Assert.Equal("", balance.Mesure());
             Assert.Equal("", balance.Tare());
+            balance.Disconnect();
+        }
+        // A scale that falls silent while its pan is unsteady ends the retries with "".
+        using (Scale scale = new Scale("/tmp/scale-test-unsteady", 9600))
+        {
+            Balance balance = At9600(scale.Port);
+            Assert.True(balance.Connect());
+            scale.Put("35 D");
+            foreach (Func<string> read in new Func<string>[] { balance.Tare, balance.Mesure })
+            {
+                Task<string> reply = Task.Run(read);
+                Thread.Sleep(300);
+                scale.Signal("STOP");
+                bool returned = reply.Wait(3000);
+                scale.Signal("CONT");
+                Assert.True(returned);
+                Assert.Equal("", reply.Result);
+            }
             balance.Disconnect();
         }
     }

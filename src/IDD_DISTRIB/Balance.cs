@@ -91,7 +91,7 @@ namespace IDD_DISTRIB
                 return "0.0";
             }
             String t = Send("T");
-            // As in Mesure, an empty first reply (the scale silent) returns "" at once.
+            // As in Mesure, an empty reply (the scale silent) returns "" at once.
             if (t == "")
             {
                 return "";
@@ -99,6 +99,10 @@ namespace IDD_DISTRIB
             while (!t.StartsWith("T S"))
             {
                 t = Send("T");
+                if (t == "")
+                {
+                    return "";
+                }
             }
             // Drops the three-character "T S" prefix, then the last character, and trims; "T S
             // 0.0 g" becomes "0.0".
@@ -111,8 +115,7 @@ namespace IDD_DISTRIB
                 return "15.0";
             }
             String t = Send("S");
-            // An empty first reply returns "" at once, but an empty reply inside the loop keeps it
-            // retrying.
+            // An empty reply, first or inside the loop, returns "" at once.
             if (t == "")
             {
                 return "";
@@ -120,6 +123,10 @@ namespace IDD_DISTRIB
             while (!t.StartsWith("S S"))
             {
                 t = Send("S");
+                if (t == "")
+                {
+                    return "";
+                }
             }
 
             // Same trimming as Tare: "S S  15.0 g" becomes "15.0".
