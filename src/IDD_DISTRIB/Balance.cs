@@ -16,7 +16,7 @@ namespace IDD_DISTRIB
         public Parity Parity { get; set; }
         public String EndLine { get; set; }
         public Boolean IsSimulation { get; set; }
-        private SerialPort COM = new SerialPort();
+        private SerialPort COM = new SerialPort() { WriteTimeout = 500, ReadTimeout = 500 };
         private List<int> canBaud = new List<int>() { 1200, 4800, 9600, 19200, 38400, 600, 2400 };
         private List<int> canDatabit = new List<int>() { 7, 8 };
         private List<int> canStobit = new List<int>() { 1, 2 };
@@ -44,8 +44,6 @@ namespace IDD_DISTRIB
             COM.StopBits = Stopbit;
             COM.NewLine = EndLine;
             COM.Parity = Parity;
-            COM.WriteTimeout = 500;
-            COM.ReadTimeout = 500;
             // Open failures are swallowed; the result is decided only by IsOpen.
             try
             {
@@ -164,7 +162,7 @@ namespace IDD_DISTRIB
                                 // reply starting with "S" and ending with "g".
                                 if(ret=="ES" || ret=="EL" ||(ret.StartsWith("S") && ret.EndsWith("g"))){
                                     // Longer timeouts are set only after detection succeeds, for
-                                    // normal weighing; Connect later resets both to 500 ms.
+                                    // normal weighing; Connect keeps them.
                                     COM.WriteTimeout = 5000;
                                     COM.ReadTimeout = 10000;
                                     return true;
