@@ -19,7 +19,7 @@ namespace IDD_DISTRIB
         private SerialPort COM = new SerialPort() { WriteTimeout = 500, ReadTimeout = 500 };
         private List<int> canBaud = new List<int>() { 1200, 4800, 9600, 19200, 38400, 600, 2400 };
         private List<int> canDatabit = new List<int>() { 7, 8 };
-        private List<int> canStobit = new List<int>() { 1, 2 };
+        private List<int> canStopbit = new List<int>() { 1, 2 };
         private List<String> canEndLine = new List<string>() { "\r\n" };
         /// <summary>
         /// Simulation mode always reports connected, whatever the port state.
