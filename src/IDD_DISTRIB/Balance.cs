@@ -55,7 +55,7 @@ namespace IDD_DISTRIB
                 connected = true;
                 return true;
             }
-            return false; ;
+            return false;
         }
         public bool Disconnect() {
             if (IsSimulation) {
