@@ -15,9 +15,9 @@ namespace WindowsFormsApplication1 {
         /// </summary>
         public override bool Equals(Object obj) {
             if (obj == null) return false;
-            RecipeItem objAsPart = obj as RecipeItem;
-            if (objAsPart == null) return false;
-            else return Equals(objAsPart);
+            RecipeItem objAsItem = obj as RecipeItem;
+            if (objAsItem == null) return false;
+            else return Equals(objAsItem);
         }
         public override int GetHashCode() {
 
